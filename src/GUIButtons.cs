@@ -6,8 +6,9 @@ public class GUIButtons : MonoBehaviour {
 	public bool gameOver;
 	// Use this for initialization
 	void Start () {
-		// These defaults show "Player 1 wins" unless another script changes the flags.
-		player1Wins = true;
+		// The player who did not lose wins.
+		player1Wins = GameScore.losingPlayer == 1;
+		player2Wins = GameScore.losingPlayer == 0;
 		gameOver = true;
 	}
 	
@@ -33,12 +34,12 @@ public class GUIButtons : MonoBehaviour {
 			//User clicks the "Play Again" button
 			if(GUI.Button(new Rect(Screen.width/2 - 20, 50, 80, 20), "Play again")){
 				print("sluvygfsulvbg");
-				// Reloads scene index 0.
-				Application.LoadLevel(0);
+				Application.LoadLevel("MainScene");
 			}
 			
 			//User clicks the "Main Menu" button
 			if(GUI.Button(new Rect(Screen.width/2 - 20, 80, 80, 20), "Main Menu")){
+				Application.LoadLevel(0);
 			}
 		}
 	}

@@ -34,19 +34,20 @@ public class Grenade : MonoBehaviour {
 		GameObject playerTwo = GameObject.FindGameObjectWithTag("playerTwo");
 		
 		
+		float damage = information.damage;
 		float dist = Vector3.Distance(transform.position, playerOne.transform.position);
-		// Only players closer than damageDistance are hit. The hit divides the stored damage by
-		// the distance.
+		// Only players closer than damageDistance are hit, each by the grenade's damage over its
+		// own distance.
 		if(dist < damageDistance)
 		{
-			information.damage = information.damage/dist;
+			information.damage = damage/dist;
 			information.GameManager.OnBulletHitPlayer(playerOne.GetComponent<PlayerMovement>().id, information);
 		}
 		
 		dist = Vector3.Distance(transform.position, playerTwo.transform.position);
 		if(dist < damageDistance)
 		{
-			information.damage = information.damage/dist;
+			information.damage = damage/dist;
 			information.GameManager.OnBulletHitPlayer(playerTwo.GetComponent<PlayerMovement>().id, information);
 		}
         

@@ -1,0 +1,5 @@
+public enum WeaponSelection {
+	BASE_GUN,
+	GRENADE_LAUNCHER,
+	LASER_RIFLE
+}
