@@ -7,7 +7,7 @@ public class UI {
 }
 
 public class UIToolkit {
-	public UISprite addSprite(string filename, int xPos, int yPos) { return new UISprite(filename, xPos, yPos); }
+	public UISprite addSprite(string filename, int xPos, int yPos) => new UISprite(filename, xPos, yPos);
 }
 
 public class UISprite {

@@ -26,9 +26,7 @@ namespace UnityEngine {
 			Input.buttons.Clear(); Input.axes.Clear(); Input.previous.Clear(); Input.click = null;
 		}
 
-		internal static List<T> All<T>() {
-			return objects.Where(o => o.activeSelf && !o.destroyed).SelectMany(o => o.components.OfType<T>()).ToList();
-		}
+		internal static List<T> All<T>() => objects.Where(o => o.activeSelf && !o.destroyed).SelectMany(o => o.components.OfType<T>()).ToList();
 
 		public static void Frame() {
 			foreach (var body in All<Rigidbody>()) {
@@ -77,7 +75,7 @@ namespace UnityEngine {
 		internal bool destroyed;
 		public string name { get; set; }
 
-		public static implicit operator bool(Object o) { return o != null && !o.destroyed; }
+		public static implicit operator bool(Object o) => o != null && !o.destroyed;
 
 		public static void Destroy(Object target) {
 			if (target is Component c) {
@@ -115,15 +113,15 @@ namespace UnityEngine {
 			Engine.objects.Add(this);
 		}
 
-		public Transform transform { get { return GetComponent<Transform>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Transform transform => GetComponent<Transform>();
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Collider collider => GetComponent<Collider>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Renderer renderer => GetComponent<Renderer>();
 
 		public void SetActive(bool value) { activeSelf = value; }
-		public T GetComponent<T>() where T : Component { return components.OfType<T>().FirstOrDefault(); }
-		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		public Component AddComponent(Type type) {
 			var c = (Component)Activator.CreateInstance(type);
@@ -132,8 +130,8 @@ namespace UnityEngine {
 			return c;
 		}
 
-		public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(o => o.activeSelf && o.name == name); }
-		public static GameObject FindGameObjectWithTag(string tag) { return Engine.objects.FirstOrDefault(o => o.activeSelf && o.tag == tag); }
+		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.activeSelf && o.name == name);
+		public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.activeSelf && o.tag == tag);
 
 		internal void Gone() {
 			destroyed = true;
@@ -144,13 +142,13 @@ namespace UnityEngine {
 	public class Component : Object {
 		internal bool awake, started;
 		public GameObject gameObject { get; internal set; }
-		public Transform transform { get { return gameObject.transform; } }
-		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Collider collider { get { return gameObject.collider; } }
-		public AudioSource audio { get { return gameObject.audio; } }
-		public Renderer renderer { get { return gameObject.renderer; } }
-		public string tag { get { return gameObject.tag; } }
-		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
+		public Transform transform => gameObject.transform;
+		public Rigidbody rigidbody => gameObject.rigidbody;
+		public Collider collider => gameObject.collider;
+		public AudioSource audio => gameObject.audio;
+		public Renderer renderer => gameObject.renderer;
+		public string tag => gameObject.tag;
+		public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
 		internal Component CopyTo(GameObject target) {
 			var c = (Component)MemberwiseClone();
@@ -163,7 +161,7 @@ namespace UnityEngine {
 	public class MonoBehaviour : Component {
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Run(routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
 
 		// The method of that name with no parameters.
 		public Coroutine StartCoroutine(string methodName) {
@@ -312,9 +310,9 @@ namespace UnityEngine {
 		public static Vector2? click;
 		internal static HashSet<string> previous = new HashSet<string>();
 
-		public static bool GetButton(string buttonName) { return buttons.Contains(buttonName); }
-		public static bool GetButtonDown(string buttonName) { return buttons.Contains(buttonName) && !previous.Contains(buttonName); }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var value) ? value : 0; }
+		public static bool GetButton(string buttonName) => buttons.Contains(buttonName);
+		public static bool GetButtonDown(string buttonName) => buttons.Contains(buttonName) && !previous.Contains(buttonName);
+		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var value) ? value : 0;
 	}
 
 	public static class GUI {
@@ -331,8 +329,8 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get { return 800; } }
-		public static int height { get { return 600; } }
+		public static int width => 800;
+		public static int height => 600;
 	}
 
 	public static class Application {
@@ -341,8 +339,8 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float deltaTime { get { return 0.02f; } }
-		public static float time { get { return Engine.frame / 50f; } }
+		public static float deltaTime => 0.02f;
+		public static float time => Engine.frame / 50f;
 	}
 
 	public static class Debug {
@@ -351,23 +349,23 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random random = new System.Random();
-		public static int Range(int min, int max) { return random.Next(min, max); }
+		public static int Range(int min, int max) => random.Next(min, max);
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3 zero { get { return new Vector3(); } }
-		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }
-		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
-		public Vector3 normalized { get { return magnitude > 0 ? this / magnitude : zero; } }
+		public static Vector3 zero => new Vector3();
+		public float this[int i] => i == 0 ? x : i == 1 ? y : z;
+		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
+		public Vector3 normalized => magnitude > 0 ? this / magnitude : zero;
 		public void Normalize() { this = normalized; }
-		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-		public override string ToString() { return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
+		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
+		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
+		public override string ToString() => string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z);
 	}
 
 	public struct Vector2 {
@@ -377,19 +375,19 @@ namespace UnityEngine {
 
 	public struct Quaternion {
 		public Vector3 eulerAngles;
-		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler(Vector3 euler) { return new Quaternion { eulerAngles = euler }; }
+		public static Quaternion identity => new Quaternion();
+		public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
 	}
 
 	public struct Ray {
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+		public Vector3 GetPoint(float distance) => origin + direction * distance;
 	}
 
 	public struct Rect {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public override string ToString() { return "(" + x + ", " + y + ", " + width + ", " + height + ")"; }
+		public override string ToString() => "(" + x + ", " + y + ", " + width + ", " + height + ")";
 	}
 }

@@ -29,8 +29,8 @@ public class iTween : MonoBehaviour {
 		shake.end = Time.time + Value(args, "time");
 	}
 
-	static float Value(Hashtable args, string key) { return System.Convert.ToSingle(args[key]); }
-	static float Jitter(float max) { return (float)(random.NextDouble() * 2 - 1) * max; }
+	static float Value(Hashtable args, string key) => System.Convert.ToSingle(args[key]);
+	static float Jitter(float max) => (float)(random.NextDouble() * 2 - 1) * max;
 
 	void Update () {
 		bool done = Time.time >= end;
