@@ -70,7 +70,7 @@ public class BulletInformation : BasicGameObject {
 
 	void OnTriggerExit(Collider other)
 	{
-		if (other.gameObject.tag == "player") {
+		if (other.gameObject.tag == "playerOne" || other.gameObject.tag == "playerTwo") {
 			PlayerMovement player = other.gameObject.GetComponent<PlayerMovement>();
 			if(player.id == playerId)
 			{

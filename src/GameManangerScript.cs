@@ -75,10 +75,10 @@ public class GameManangerScript : MonoBehaviour {
 	public void SpawnBullet(int playerId, WeaponSelection selection, Vector3 position, Vector3 direction)
 	{
 		var player = players [playerId].GetComponent<PlayerMovement> ();
-		audio.Stop();
 		// The cooldown uses the delay of the last weapon fired. The new weapon's delay only
 		// applies to the next shot.
 		if (Time.time - player.lastShot >= player.delay) {
+			audio.Stop();
 			try{
 				// The bullets array is indexed by the WeaponSelection value. Its order must match
 				// the enum.
@@ -113,7 +113,7 @@ public class GameManangerScript : MonoBehaviour {
 			}
 			catch (System.Exception e)
 			{
-				Debug.Log(selection);
+				Debug.Log(selection + ": " + e);
 			}
 		}
 	}
