@@ -67,7 +67,7 @@ public class GameManangerScript : MonoBehaviour {
 		var fields = information.GetType().GetFields();
 		foreach(var field in fields)
 		{
-    		field.SetValue((object)copy, field.GetValue((object)information));
+    		field.SetValue(copy, field.GetValue(information));
 		}
 		return bulletGameObject;
 	}

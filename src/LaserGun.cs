@@ -54,11 +54,11 @@ public class LaserGun : MonoBehaviour {
 
     }
 	
-	public void FireLaser(GameManangerScript gameManager, int playerId, Vector3 position)
+	public void FireLaser(GameManangerScript gameManager, int playerId, Vector3 direction)
 	{
 		_gameManager = gameManager;
 		this.playerId = playerId;
-		direction = position;
+		this.direction = direction;
 		lineRenderer = gameObject.GetComponent<LineRenderer>();
         lineRenderer.enabled = false;
 		// Stopping the named coroutine first keeps at most one beam coroutine running.

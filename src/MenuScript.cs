@@ -9,7 +9,7 @@ public class MenuScript : MonoBehaviour {
     {
         loadingScreenImage = GameObject.Find("SplashImage");
         // Scales the splash image to the screen size in pixels.
-        Vector3 scaleChange = new Vector3((float)Screen.width, Screen.height, 0f);
+        Vector3 scaleChange = new Vector3(Screen.width, Screen.height, 0f);
 
         loadingScreenImage.transform.localScale = scaleChange;
         endSplashTime = Time.time + 3;
