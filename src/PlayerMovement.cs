@@ -21,7 +21,7 @@ public class PlayerMovement : BasicGameObject {
 			aim = ((id == 0 ? GameManager.player2 : GameManager.player1).transform.position - transform.position).normalized;
 		}
 		if (Input.GetButton("Fire_" + n)) {
-			GameManager.SpawnBullet(id, weapon, transform.position + aim * collider.size.magnitude, aim);
+			GameManager.SpawnBullet(id, weapon, transform.position + aim * collider.bounds.size.magnitude, aim);
 		}
 		if (isPowerupRunning) {
 			powerupTimer -= Time.deltaTime;

@@ -237,12 +237,17 @@ namespace UnityEngine {
 	// A box around its object's position.
 	public class Collider : Component {
 		public Vector3 size { get; set; } = new Vector3(1, 1, 1);
+		public Bounds bounds => new Bounds { size = size };
 
 		internal bool Overlaps(Collider other) {
 			var d = transform.position - other.transform.position;
 			var s = (size + other.size) / 2;
 			return Math.Abs(d.x) < s.x && Math.Abs(d.y) < s.y && Math.Abs(d.z) < s.z;
 		}
+	}
+
+	public struct Bounds {
+		public Vector3 size;
 	}
 
 	public struct RaycastHit {
